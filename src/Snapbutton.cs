@@ -209,8 +209,8 @@ namespace AGA_SnapMod
 
             /* Misc UI stuff*/
             toggleHeader = config.Bind("ToggleUI", "ToggleTopHeader", KeyCode.F2, new ConfigDescription("Keybind to toggle top header clock"));
-            toggleHomePage = config.Bind("ToggleUI", "ToggleHomePage", KeyCode.F3, new ConfigDescription("Keybind to toggle top header clock"));
-            toggleCamHUD = config.Bind("ToggleUI", "ToggleCamHud", KeyCode.F4, new ConfigDescription("Keybind to toggle top header clock"));
+            toggleHomePage = config.Bind("ToggleUI", "ToggleHomePage", KeyCode.F3, new ConfigDescription("Keybind to toggle home page menus"));
+            toggleCamHUD = config.Bind("ToggleUI", "ToggleCamHud", KeyCode.F4, new ConfigDescription("Keybind to toggle camera HUD"));
         }
 
         public static bool PhotoModeEnabled()
